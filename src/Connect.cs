@@ -195,5 +195,73 @@ namespace QueOutlookAddin
             ReleaseExplorerListener();
             ReleaseInspectorListener();
         }
+
+        /// <summary>
+        /// Listens to the main window's close, when there is a main window, and to every new form.
+        /// </summary>
+        private void InitializeAddIn()
+        {
+            try
+            {
+                m_explorerclass = m_outlook.ActiveExplorer() as ExplorerClass;
+                if (m_explorerclass != null)
+                {
+                    m_explorerclass.ExplorerEvents_10_Event_Close += new ExplorerEvents_10_CloseEventHandler(Explorer_ExplorerEvents_10_Event_Close);
+                }
+
+                m_inspectors = m_outlook.Inspectors;
+                m_inspectors.NewInspector += new InspectorsEvents_NewInspectorEventHandler(Inspectors_NewInspector);
+            }
+            catch (System.Exception e)
+            {
+                Diagnostics.Msg(TraceLevel.Error, "Error in Connect.InitializeAddIn: " + e.Message);
+            }
+        }
+
+        /// <summary>
+        /// Gives a contact's form a manager and the page with the Que control; other items are left alone.
+        /// </summary>
+        private void Inspectors_NewInspector(Inspector inspector)
+        {
+            Microsoft.Office.Interop.Outlook.ContactItem contact = inspector.CurrentItem as Microsoft.Office.Interop.Outlook.ContactItem;
+            if (contact != null)
+            {
+                ContactItemMgr contactItemMgr = new ContactItemMgr(contact);
+                contactItemMgr.PreClose += new ContactItemMgr.ContactItemMgrCloseDelegate(ContactItemMgr_PreClose);
+                contactItemMgr.Close += new ContactItemMgr.ContactItemMgrCloseDelegate(ContactItemMgr_Close);
+                contactItemMgr.CustomPropertyChangeDorlerenLocation += new ContactItemMgr.ContactItemMgrCustomPropertyChange(ContactItemMgr_CustomPropertyChangeDorlerenLocation);
+                m_rgContactItemMgr.Add(contactItemMgr);
+
+                try
+                {
+                    Microsoft.Vbe.Interop.Forms.UserForm page = (Microsoft.Vbe.Interop.Forms.UserForm)inspector.ModifiedFormPages.Add(m_strPageName);
+                    contactItemMgr.QueControl = page.Controls.Add("QueControl.QueControl", "QueControl", true);
+                }
+                catch (System.Exception e)
+                {
+                    Diagnostics.Msg(TraceLevel.Error, "Error in Connect.Inspectors_NewInspector: " + e.Message);
+                }
+            }
+        }
+
+        private void ReleaseExplorerListener()
+        {
+            if (m_explorerclass != null)
+            {
+                m_explorerclass.ExplorerEvents_10_Event_Close -= new ExplorerEvents_10_CloseEventHandler(Explorer_ExplorerEvents_10_Event_Close);
+                Disposer.ReleaseDisposeObject(m_explorerclass);
+                m_explorerclass = null;
+            }
+        }
+
+        private void ReleaseInspectorListener()
+        {
+            if (m_inspectors != null)
+            {
+                m_inspectors.NewInspector -= new InspectorsEvents_NewInspectorEventHandler(Inspectors_NewInspector);
+                Disposer.ReleaseDisposeObject(m_inspectors);
+                m_inspectors = null;
+            }
+        }
     }
 }

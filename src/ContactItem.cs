@@ -7,6 +7,13 @@ namespace QueOutlookAddin
     {
         private Microsoft.Office.Interop.Outlook.ContactItem m_Item;
 
+        public ContactItem(Microsoft.Office.Interop.Outlook.ContactItem item)
+        {
+            m_Item = item;
+            m_Item.Open += new ItemEvents_10_OpenEventHandler(Item_Open);
+            m_Item.CustomPropertyChange += new ItemEvents_10_CustomPropertyChangeEventHandler(Item_CustomPropertyChange);
+        }
+
         public Inspector GetInspector
         {
             get

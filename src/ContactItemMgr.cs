@@ -62,5 +62,44 @@ namespace QueOutlookAddin
                 CustomPropertyChangeDorlerenLocation(this.QueControl, strDorlerenLocation);
             }
         }
+
+        /// <summary>
+        /// Listens to the close of the form the contact opened in.
+        /// </summary>
+        private void Item_Open(object sender, EventArgs e)
+        {
+            try
+            {
+                m_Inspector = (InspectorClass)m_Item.GetInspector;
+                m_Inspector.InspectorEvents_10_Event_Close += new InspectorEvents_10_CloseEventHandler(Inspector_Close);
+            }
+            catch (System.Exception ex)
+            {
+                QueOutlookAddin.Diagnostics.Msg(System.Diagnostics.TraceLevel.Error, "Error in ContactItemMgr.Item_Open: " + ex.Message);
+            }
+        }
+
+        /// <summary>
+        /// Lets the control go while the form still stands, stops listening and releases the form,
+        /// then tells that this manager is done.
+        /// </summary>
+        private void Inspector_Close()
+        {
+            if (PreClose != null)
+            {
+                PreClose(m_InspectorId);
+            }
+
+            m_Inspector.InspectorEvents_10_Event_Close -= new InspectorEvents_10_CloseEventHandler(Inspector_Close);
+            m_Item.Open -= new EventHandler(Item_Open);
+            m_Item.CustomPropertyChangeDorlerenLocation -= new ContactItem.ContactItemCustomPropertyChange(Item_CustomPropertyChangeDorlerenLocation);
+            Disposer.ReleaseDisposeObject(m_Inspector);
+            m_Inspector = null;
+
+            if (Close != null)
+            {
+                Close(m_InspectorId);
+            }
+        }
     }
 }
