@@ -64,6 +64,13 @@ namespace QueOutlookAddin
             ref System.Array custom
         )
         {
+            // A restart still pending from a main-window close must not set up an unloaded add-in.
+            if (timer != null)
+            {
+                timer.Stop();
+                timer = null;
+            }
+
             ShutDownAddIn();
         }
 

@@ -87,6 +87,19 @@ public class ConnectTests
     }
 
     [Fact]
+    public void Unload_BeforeRestartTimerFires_NoSetUpAfter()
+    {
+        Load();
+        outlook.ActiveExplorer().Close();
+        addIn.OnDisconnection(ext_DisconnectMode.ext_dm_HostShutdown, ref custom);
+        for (Stopwatch wait = Stopwatch.StartNew(); wait.ElapsedMilliseconds < 9000; System.Threading.Thread.Sleep(50))
+        {
+            System.Windows.Forms.Application.DoEvents();
+        }
+        Assert.Empty(Display().GetInspector.ModifiedFormPages);
+    }
+
+    [Fact]
     public void ErrorLog_KeepsErrorsOnly()
     {
         string error = "error " + Guid.NewGuid(), warning = "warning " + Guid.NewGuid();
