@@ -13,7 +13,7 @@ namespace QueOutlookAddin
         private Guid m_InspectorId = Guid.NewGuid();
         private InspectorClass m_Inspector;
         private ContactItem m_Item;
-        private Microsoft.Vbe.Interop.Forms.Control m_qc;
+        private Microsoft.Vbe.Interop.Forms.Control m_queControl;
 
         public ContactItemMgr(Microsoft.Office.Interop.Outlook.ContactItem contact)
         {
@@ -36,11 +36,11 @@ namespace QueOutlookAddin
         {
             get
             {
-                return m_qc;
+                return m_queControl;
             }
             set
             {
-                m_qc = value;
+                m_queControl = value;
             }
         }
 
