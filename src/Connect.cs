@@ -97,8 +97,7 @@ namespace QueOutlookAddin
             {
                 try
                 {
-                    Type queControlType = queControl.GetType();
-                    queControlType.InvokeMember("DorlerenLocationChanged",
+                    queControl.GetType().InvokeMember("DorlerenLocationChanged",
                         System.Reflection.BindingFlags.InvokeMethod, null, queControl, new Object[] { strLocation });
                 }
                 catch (System.Exception e)
@@ -126,8 +125,7 @@ namespace QueOutlookAddin
 
                     try
                     {
-                        Type t = contactItemMgr.QueControl.GetType();
-                        t.InvokeMember("ReleaseQueControl", System.Reflection.BindingFlags.InvokeMethod, null, contactItemMgr.QueControl, null);
+                        contactItemMgr.QueControl.GetType().InvokeMember("ReleaseQueControl", System.Reflection.BindingFlags.InvokeMethod, null, contactItemMgr.QueControl, null);
                     }
                     catch (System.Exception e)
                     {

@@ -37,8 +37,7 @@ namespace QueOutlookAddin
 
         public static void Msg(TraceLevel level, string strMsg)
         {
-            string str;
-            str = strMsg + "  " + DateTime.Now.ToShortDateString() + "  " + DateTime.Now.ToShortTimeString();
+            string str = strMsg + "  " + DateTime.Now.ToShortDateString() + "  " + DateTime.Now.ToShortTimeString();
 
             // Only messages at Error or more severe pass, because the switch level is fixed at
             // Error.
